@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class SpawnColorOrder : MonoBehaviour {
+    public AttackColor[] colorOrder;
+
+    public bool random;
+}

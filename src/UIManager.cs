@@ -226,7 +226,7 @@ public class UIManager : MonoBehaviour
         GameManager.Instance.StartDemo();
     }
 
-    public void ShowStartNav(float delay, bool firstShow, bool shouldShowBottomNav = true)
+    public void ShowStartNav(float delay, bool firstShow = false, bool shouldShowBottomNav = true)
     {
         UpdateHighscore();
         // The ad counter line is hidden first and shown again only through CheckIfShouldShowAdUI
@@ -661,7 +661,7 @@ public class UIManager : MonoBehaviour
         }
     }
 
-    public void ShowBottomNav(float _delay)
+    public void ShowBottomNav(float _delay = 0f)
     {
         for (int i = 0; i < bottomNav.Length; i++)
         {

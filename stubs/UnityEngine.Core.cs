@@ -334,7 +334,7 @@ namespace UnityEngine
                 foreach (object item in list) copy.Add(Map(item, map));
                 return copy;
             }
-            if (value.GetType().IsSerializable)
+            if (value.GetType().IsDefined(typeof(SerializableAttribute), false))
             {
                 object copy = Activator.CreateInstance(value.GetType());
                 CopyFields(value, copy, map);
@@ -473,7 +473,8 @@ namespace UnityEngine
             float camZ = cam ? cam.transform.position.z : 0f;
             var ahead = objects.Where(o => o.activeInHierarchy)
                 .SelectMany(o => o.components.OfType<Renderer>())
-                .Where(r => r.enabled && r.transform.position.z > camZ && r.transform.position.z < camZ + 150f && r.transform.position.y > -50f)
+                .Where(r => r.enabled && r.transform.position.z > camZ && r.transform.position.z < camZ + 150f && r.transform.position.y > -50f
+                    && Mathf.Abs(r.transform.position.x - (cam ? cam.transform.position.x : 0f)) < 50f)
                 .OrderBy(r => r.transform.position.z);
             foreach (Renderer r in ahead)
                 lines.Add(string.Format("{0} ({1}) x {2:0.#} z {3:0.#}", r.gameObject.name, r.sharedMaterial ? r.sharedMaterial.name : "-", r.transform.position.x, r.transform.position.z));

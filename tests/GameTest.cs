@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using Xunit;
 
 /// <summary>
 /// Each test starts as a fresh start of the app: the game's static fields are back at their
@@ -24,9 +25,69 @@ public abstract class GameTest : IDisposable
         foreach (var (field, value) in initialStatics) field.SetValue(null, value);
         Host.Output = null;
         Host.Reset(dataPath);
+        UnityEngine.Random.InitState(1);
+    }
+
+    /// <summary>Loads the scene the start builds, as the start does.</summary>
+    protected void StartGame()
+    {
+        Host.RegisterScene("GameScene", GameScene.Build);
+        Host.LoadScene("GameScene");
+        Host.Wait(1.5f);
+    }
+
+    protected static void Click(string button) => Assert.True(Host.Click(button), "no button " + button + " in " + string.Join(", ", Host.ButtonNames()));
+
+    protected static bool OnScreen(string text) => Host.ScreenText().Contains(text);
+
+    protected static GameManager.GameState State => GameManager.Instance.gameState;
+
+    /// <summary>Runs frames until the condition holds, for at most the given seconds.</summary>
+    protected static void WaitUntil(Func<bool> condition, float seconds = 90f)
+    {
+        for (int i = 0; i < seconds * 60 && !condition(); i++) Host.Frame();
+        Assert.True(condition(), "timed out");
+    }
+
+    /// <summary>Presses play and waits through the cinematic (or the restart) to the pre-game.</summary>
+    protected static void PlayToPreGame()
+    {
+        Click("play");
+        WaitUntil(() => State == GameManager.GameState.preGame, 10f);
+        Host.Wait(0.2f);
+    }
+
+    protected static KeyCode KeyFor(AttackColor color) => color == AttackColor.Blue ? KeyCode.LeftArrow : KeyCode.RightArrow;
+
+    /// <summary>Attacks the next enemy with its own colour (both for a door) and lets the attack land.</summary>
+    protected static void AttackNext()
+    {
+        WaitUntil(() => SpawnManager.Instance.GetNextEnemy() != null, 20f);
+        Enemy next = SpawnManager.Instance.GetNextEnemy();
+        if (next.attackColor == AttackColor.Both) Host.PressKeys(KeyCode.LeftArrow, KeyCode.RightArrow);
+        else Host.PressKeys(KeyFor(next.attackColor));
+        Host.Wait(0.6f);
+    }
+
+    /// <summary>Kills enemies until the score reaches the given value.</summary>
+    protected static void KillUntilScore(int score)
+    {
+        while (GameManager.Instance.score < score)
+        {
+            Assert.NotEqual(GameManager.GameState.gameOver, State);
+            AttackNext();
+        }
+    }
+
+    /// <summary>Stands still until the crumbling floor ends the run, then lets the end screen come.</summary>
+    protected static void WaitForGameOver()
+    {
+        WaitUntil(() => State == GameManager.GameState.gameOver);
+        Host.Wait(3f);
     }
 
     protected static void LoadTestScene(Action build)
+
     {
         Host.RegisterScene("Test", build);
         Host.LoadScene("Test");

@@ -91,6 +91,7 @@ public class GameManager : MonoBehaviour
             // the tip or rate prompt below is skipped.
             if (UnlockManager.Instance.CheckIfCharacterUnlocked()) { shouldShowNav = false;  UIManager.Instance.ShowStartNav(delayBeforeEndingModal, false, false); }
             gameState = GameState.gameOver;
+            NativeShare.Instance.StartCoroutine(NativeShare.Instance.TakeScreenShot(delayBeforeEndingModal));
 
 
 

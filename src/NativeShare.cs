@@ -82,10 +82,13 @@ public class NativeShare : MonoBehaviour
 
     public void HideScreenshot(float delay)
     {
+        uiParent.DOScale(0f, 0.5f).SetDelay(delay).OnComplete(DeactivateScreenshot);
     }
 
     public void DeactivateScreenshot()
     {
+        screenshotUIImage.gameObject.SetActive(false);
+        uiParent.gameObject.SetActive(false);
     }
 
     public void ShareScreenshotWithText(string text)

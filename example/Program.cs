@@ -23,7 +23,7 @@ public static class Program
     {
         // Saved progress (PlayerPrefs) lives in ninja-data under the user's local application data
         // folder (~/.local/share on Linux), so it lasts from one start to the next.
-        Host.Reset(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "ninja-data"));
+        Host.Reset(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.DoNotVerify), "ninja-data"));
         Host.RegisterScene("GameScene", GameScene.Build);
         Host.LoadScene("GameScene");
         // The loading screen closes a second after the player signs in; let it, so the start

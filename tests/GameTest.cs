@@ -22,10 +22,16 @@ public abstract class GameTest : IDisposable
 
     protected GameTest()
     {
-        foreach (var (field, value) in initialStatics) field.SetValue(null, value);
         Host.Output = null;
-        Host.Reset(dataPath);
+        Relaunch();
         UnityEngine.Random.InitState(1);
+    }
+
+    /// <summary>Quits the app and launches it again: statics back to their start, PlayerPrefs kept.</summary>
+    protected void Relaunch()
+    {
+        foreach (var (field, value) in initialStatics) field.SetValue(null, value);
+        Host.Reset(dataPath);
     }
 
     /// <summary>Loads the scene the start builds, as the start does.</summary>

@@ -12,7 +12,7 @@ namespace DG.Tweening
 {
     public delegate void TweenCallback();
 
-    public enum Ease { Unset, Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad, OutCubic, OutBack }
+    public enum Ease { Unset, Linear, InSine, OutQuad, OutBack }
 
     public enum LoopType { Restart, Yoyo }
 
@@ -80,11 +80,6 @@ namespace DG.Tweening
             {
                 case Ease.Linear: return t;
                 case Ease.InSine: return 1 - MathF.Cos(t * MathF.PI / 2);
-                case Ease.OutSine: return MathF.Sin(t * MathF.PI / 2);
-                case Ease.InOutSine: return -0.5f * (MathF.Cos(MathF.PI * t) - 1);
-                case Ease.InQuad: return t * t;
-                case Ease.InOutQuad: return t < 0.5f ? 2 * t * t : -1 + (4 - 2 * t) * t;
-                case Ease.OutCubic: t -= 1; return t * t * t + 1;
                 case Ease.OutBack: const float s = 1.70158f; t -= 1; return t * t * ((s + 1) * t + s) + 1;
                 default: return -t * (t - 2); // OutQuad, DOTween's default (also for Unset)
             }
@@ -324,14 +319,8 @@ namespace DG.Tweening
 
         public static int DOKill(this Component target, bool complete = false) => DOTween.Kill(target, complete);
 
-        public static int DOKill(this Material target, bool complete = false) => DOTween.Kill(target, complete);
-
         public static int DOPause(this Component target) => DOTween.SetPaused(target, true);
 
-        public static int DOPause(this Material target) => DOTween.SetPaused(target, true);
-
         public static int DOPlay(this Component target) => DOTween.SetPaused(target, false);
-
-        public static int DOPlay(this Material target) => DOTween.SetPaused(target, false);
     }
 }

@@ -28,7 +28,6 @@ namespace UnityEngine
         public override string ToString() => name;
 
         public static void Destroy(Object obj) { if (obj) Host.destroyQueue.Add(obj); }
-        public static void Destroy(Object obj, float t) { Destroy(obj); }
 
         public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Clone(original, parent);
@@ -155,9 +154,6 @@ namespace UnityEngine
             Host.Advance(co);
             return co;
         }
-
-        public void StopAllCoroutines() { foreach (var co in Host.coroutines.Where(c => c.owner == this)) co.done = true; }
-        public void StopCoroutine(Coroutine co) { if (co != null) co.done = true; }
     }
 
     public class Transform : Component, IEnumerable
@@ -230,7 +226,6 @@ namespace UnityEngine
 
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
-        public Transform Find(string n) => children.FirstOrDefault(c => c.name == n);
         public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
     }
 

@@ -38,7 +38,7 @@ public class RunTests : GameTest
         Transform ninja = GameManager.Instance.player.trans;
         Host.PressKeys(KeyFor(Other(next.attackColor)));
         float farthest = ninja.position.z;
-        for (int i = 0; i < 90; i++) { Host.Frame(); farthest = Mathf.Max(farthest, ninja.position.z); }
+        for (int i = 0; i < 90; i++) { Host.Frame(); farthest = System.Math.Max(farthest, ninja.position.z); }
 
         Assert.Equal(10, GameManager.Instance.score);
         Assert.Same(next, Spawns.GetNextEnemy());

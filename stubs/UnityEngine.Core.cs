@@ -29,16 +29,7 @@ namespace UnityEngine
 
         public static void Destroy(Object obj) { if (obj) Host.destroyQueue.Add(obj); }
 
-        public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Clone(original, parent);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            T copy = Instantiate(original);
-            Transform t = copy is GameObject g ? g.transform : ((Component)(Object)copy).transform;
-            t.position = position;
-            t.rotation = rotation;
-            return copy;
-        }
+        public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original);
     }
 
     public sealed class GameObject : Object
@@ -46,7 +37,6 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         internal bool activeSelfValue = true;
         public Transform transform { get; internal set; }
-        public string tag = "Untagged";
         public int layer;
 
         public GameObject() : this("GameObject") { }
@@ -87,7 +77,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
         public Component GetComponent(Type type) => components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed);
-        public T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             var found = new List<T>();
@@ -109,9 +98,7 @@ namespace UnityEngine
         public Transform transform => gameObjectRef.transform;
         public override string name { get => gameObjectRef.name; set => gameObjectRef.name = value; }
         public T GetComponent<T>() => gameObjectRef.GetComponent<T>();
-        public T GetComponentInChildren<T>() => gameObjectRef.GetComponentInChildren<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObjectRef.GetComponentsInChildren<T>(includeInactive);
-        public string tag => gameObjectRef.tag;
     }
 
     public class Behaviour : Component
@@ -156,7 +143,7 @@ namespace UnityEngine
         }
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform parentValue;
         internal readonly List<Transform> children = new List<Transform>();
@@ -201,7 +188,6 @@ namespace UnityEngine
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
         public Vector3 lossyScale => parentValue is null ? localScale : Vector3.Scale(parentValue.lossyScale, localScale);
-        public Vector3 forward => rotation * Vector3.forward;
         public Matrix4x4 localToWorldMatrix => Matrix4x4.TRS(position, rotation, lossyScale);
 
         public Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
@@ -216,17 +202,12 @@ namespace UnityEngine
 
         public void Rotate(Vector3 eulers) { localRotation = localRotation * Quaternion.Euler(eulers); }
         public void LookAt(Transform target, Vector3 up) { LookAt(target.position, up); }
-        public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
-        public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
         public void LookAt(Vector3 worldPosition, Vector3 up)
         {
             Vector3 dir = worldPosition - position;
             if (dir != Vector3.zero) rotation = Quaternion.LookRotation(dir, up);
         }
 
-        public int childCount => children.Count;
-        public Transform GetChild(int index) => children[index];
-        public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
     }
 
     public class RectTransform : Transform
@@ -236,7 +217,6 @@ namespace UnityEngine
             get => new Vector2(localPosition.x, localPosition.y);
             set => localPosition = new Vector3(value.x, value.y, localPosition.z);
         }
-        public Vector2 sizeDelta;
     }
 }
 
@@ -254,7 +234,7 @@ namespace UnityEngine
     /// <summary>Deep copy of a GameObject hierarchy, as Instantiate does it.</summary>
     static class Cloner
     {
-        public static Object Clone(Object original, Transform parent)
+        public static Object Clone(Object original)
         {
             GameObject root = original is GameObject g ? g : ((Component)original).gameObject;
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
@@ -265,7 +245,6 @@ namespace UnityEngine
                 if (pair.Key is Component from && !(from is Transform)) CopyFields(from, pair.Value, map);
             Host.building = wasBuilding;
             copy.name = root.name + "(Clone)";
-            if (parent is object) copy.transform.SetParent(parent, false);
             if (!Host.building && copy.activeInHierarchy) Host.Activated(copy);
             return (Object)map[original];
         }
@@ -274,7 +253,6 @@ namespace UnityEngine
         {
             var go = new GameObject(from.gameObject.name, from is RectTransform ? new[] { typeof(RectTransform) } : new Type[0]);
             go.activeSelfValue = from.gameObject.activeSelf;
-            go.tag = from.gameObject.tag;
             go.layer = from.gameObject.layer;
             map[from.gameObject] = go;
             Transform t = go.transform;
@@ -282,7 +260,6 @@ namespace UnityEngine
             t.localPosition = from.localPosition;
             t.localRotation = from.localRotation;
             t.localScale = from.localScale;
-            if (from is RectTransform rf) ((RectTransform)t).sizeDelta = rf.sizeDelta;
             foreach (Component c in from.gameObject.components)
             {
                 if (c is Transform || c.destroyed) continue;
@@ -366,9 +343,7 @@ namespace UnityEngine
 
         public static void Reset(string persistentDataPath)
         {
-            foreach (GameObject go in objects.ToList()) DestroyNow(go);
-            objects.Clear();
-            coroutines.Clear();
+            UnloadScene();
             destroyQueue.Clear();
             scenes.Clear();
             pendingScene = null;
@@ -381,7 +356,6 @@ namespace UnityEngine
             RenderSettings.fogDensity = 0f;
             Application.persistentDataPath = persistentDataPath;
             PlayerPrefs.Load();
-            DG.Tweening.DOTween.ResetAll();
             Advertisements.Advertisement.ResetStandIn();
             Purchasing.UnityPurchasing.ResetStandIn();
             GooglePlayGames.PlayGamesPlatform.ResetStandIn();
@@ -392,15 +366,20 @@ namespace UnityEngine
 
         public static void LoadScene(string name)
         {
-            foreach (GameObject go in objects.ToList()) DestroyNow(go);
-            objects.Clear();
-            coroutines.Clear();
-            DG.Tweening.DOTween.ResetAll();
+            UnloadScene();
             building = true;
             try { scenes[name](); }
             finally { building = false; }
             foreach (GameObject go in objects.ToList())
                 if (go.activeInHierarchy) WakeObject(go);
+        }
+
+        static void UnloadScene()
+        {
+            foreach (GameObject go in objects.ToList()) DestroyNow(go);
+            objects.Clear();
+            coroutines.Clear();
+            DG.Tweening.DOTween.ResetAll();
         }
 
         public static void PressKeys(params KeyCode[] pressed) { foreach (KeyCode k in pressed) keys.Add(k); }
@@ -582,7 +561,6 @@ namespace UnityEngine
                 if (w is WaitForEndOfFrame) ready = endOfFrame;
                 else if (endOfFrame) ready = false;
                 else if (w is WaitForSeconds ws) ready = Time.time >= ws.until && Time.frameCount > co.frameStarted;
-                else if (w is Coroutine other) ready = other.done;
                 else ready = Time.frameCount > co.frameStarted;
                 if (ready) Advance(co);
             }

@@ -8,13 +8,6 @@ public class CostumeTests : GameTest
 
     static UnlockManager Unlocks => UnlockManager.Instance;
 
-    /// <summary>Clicks and lets the UI scale in.</summary>
-    static void Press(string button)
-    {
-        Click(button);
-        Host.Wait(0.3f);
-    }
-
     [Fact]
     public void CostumeScreenScrollsSelectsGoesBackAndMarksNew()
     {

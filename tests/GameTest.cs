@@ -42,6 +42,13 @@ public abstract class GameTest : IDisposable
         Host.Wait(1.5f);
     }
 
+    /// <summary>Clicks a button and lets its panels scale in or out.</summary>
+    protected static void Press(string button)
+    {
+        Click(button);
+        Host.Wait(0.3f);
+    }
+
     protected static void Click(string button) => Assert.True(Host.Click(button), "no button " + button + " in " + string.Join(", ", Host.ButtonNames()));
 
     protected static bool OnScreen(string text) => Host.ScreenText().Contains(text);
@@ -65,11 +72,17 @@ public abstract class GameTest : IDisposable
 
     protected static KeyCode KeyFor(AttackColor color) => color == AttackColor.Blue ? KeyCode.LeftArrow : KeyCode.RightArrow;
 
+    /// <summary>Waits for the next enemy to spawn ahead.</summary>
+    protected static Enemy NextEnemy()
+    {
+        WaitUntil(() => SpawnManager.Instance.GetNextEnemy() != null, 20f);
+        return SpawnManager.Instance.GetNextEnemy();
+    }
+
     /// <summary>Attacks the next enemy with its own colour (both for a door) and lets the attack land.</summary>
     protected static void AttackNext()
     {
-        WaitUntil(() => SpawnManager.Instance.GetNextEnemy() != null, 20f);
-        Enemy next = SpawnManager.Instance.GetNextEnemy();
+        Enemy next = NextEnemy();
         if (next.attackColor == AttackColor.Both) Host.PressKeys(KeyCode.LeftArrow, KeyCode.RightArrow);
         else Host.PressKeys(KeyFor(next.attackColor));
         Host.Wait(0.6f);
@@ -83,6 +96,13 @@ public abstract class GameTest : IDisposable
             Assert.NotEqual(GameManager.GameState.gameOver, State);
             AttackNext();
         }
+    }
+
+    protected static void PlayOneKillToGameOver()
+    {
+        PlayToPreGame();
+        KillUntilScore(1);
+        WaitForGameOver();
     }
 
     /// <summary>Stands still until the crumbling floor ends the run, then lets the end screen come.</summary>

@@ -8,20 +8,6 @@ using Xunit;
 /// <summary>Settings, leaderboards, ads and purchases, rating, debug keys, scenery and scene tools.</summary>
 public class MenuTests : GameTest
 {
-    /// <summary>Clicks a button and lets its panels scale in or out.</summary>
-    static void Press(string button)
-    {
-        Click(button);
-        Host.Wait(0.3f);
-    }
-
-    static void PlayOneKillToGameOver()
-    {
-        PlayToPreGame();
-        KillUntilScore(1);
-        WaitForGameOver();
-    }
-
     [Fact]
     public void SettingsSwitchTheirOptionsAndKeepThem()
     {

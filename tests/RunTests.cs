@@ -8,13 +8,6 @@ public class RunTests : GameTest
 {
     static SpawnManager Spawns => SpawnManager.Instance;
 
-    /// <summary>Waits for the next enemy to spawn ahead.</summary>
-    static Enemy Next()
-    {
-        WaitUntil(() => Spawns.GetNextEnemy() != null, 10f);
-        return Spawns.GetNextEnemy();
-    }
-
     static AttackColor Other(AttackColor c) => c == AttackColor.Blue ? AttackColor.Red : AttackColor.Blue;
 
     [Fact]
@@ -23,7 +16,7 @@ public class RunTests : GameTest
         StartGame();
         PlayToPreGame();
         KillUntilScore(9);
-        Assert.IsType<EnemyEnvironmental>(Next());
+        Assert.IsType<EnemyEnvironmental>(NextEnemy());
         Host.PressKeys(KeyCode.LeftArrow);
         Host.Wait(0.6f);
         Assert.Equal(9, GameManager.Instance.score);
@@ -34,7 +27,7 @@ public class RunTests : GameTest
         Assert.True(Printed("[sound] door smash"));
 
         // The door ended the tutorial, so a wrong colour now attacks and is blocked.
-        Enemy next = Next();
+        Enemy next = NextEnemy();
         Transform ninja = GameManager.Instance.player.trans;
         Host.PressKeys(KeyFor(Other(next.attackColor)));
         float farthest = ninja.position.z;
@@ -164,7 +157,7 @@ public class RunTests : GameTest
         StartGame();
         PlayToPreGame();
         KillUntilScore(15);
-        Enemy best = Next();
+        Enemy best = NextEnemy();
         Host.Wait(0.1f);
         Assert.Equal(15, best.spawnNumber);
         Assert.True(OnScreen("new highscore"));

@@ -8,9 +8,7 @@ public class ShareTests : GameTest
     public void GameOverScreenshotIsSharedAndHiddenOnNextPlay()
     {
         StartGame();
-        PlayToPreGame();
-        KillUntilScore(1);
-        WaitForGameOver();
+        PlayOneKillToGameOver();
 
         GameObject panel = NativeShare.Instance.uiParent.gameObject;
         string file = Path.Combine(dataPath, NativeShare.Instance.screenshotName);

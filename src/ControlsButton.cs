@@ -25,7 +25,7 @@ public class ControlsButton : MonoBehaviour
 
 	void Awake () 
     {
-        init();
+        if(!rectTransform) init();
 	}
 
     /// <summary>

@@ -18,8 +18,8 @@ public class MeshCombiner : MonoBehaviour
         for(int x=0; x < meshFilters.Length;x++)
         {
             combine[x].mesh = meshFilters[x].sharedMesh;
-            // The world matrix bakes each child's placement into the combined vertices.
-            combine[x].transform = meshFilters[x].transform.localToWorldMatrix;
+            // Each child's placement relative to this object is baked into the combined vertices.
+            combine[x].transform = transform.worldToLocalMatrix * meshFilters[x].transform.localToWorldMatrix;
             meshFilters[x].gameObject.active=false;
         }
 

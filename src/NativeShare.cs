@@ -31,6 +31,12 @@ public class NativeShare : MonoBehaviour
         screenshotName = screenshotName.Replace(".", string.Empty);
         screenshotName += ".png";
 
+        // The previous screenshot's texture and sprite are released before a new one is made.
+        if (screenshotTexture)
+        {
+            Destroy(screenshotUIImage.sprite);
+            Destroy(screenshotTexture);
+        }
         screenshotTexture = new Texture2D(Screen.width, Screen.height);
         screenshotTexture.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
 
@@ -41,7 +47,7 @@ public class NativeShare : MonoBehaviour
         yield return new WaitForSeconds(delayOnShow);
         // Apply is needed before the read pixels can be shown in a sprite.
         screenshotTexture.Apply();
-        screenshotUIImage.sprite = Sprite.Create(screenshotTexture, new Rect(0f, 0f, screenshotTexture.width, screenshotTexture.width), new Vector2(0.5f, 0.5f));
+        screenshotUIImage.sprite = Sprite.Create(screenshotTexture, new Rect(0f, 0f, screenshotTexture.width, screenshotTexture.height), new Vector2(0.5f, 0.5f));
         screenshotUIImage.SetAllDirty();
         screenshotUIImage.gameObject.SetActive(true);
 

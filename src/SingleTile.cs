@@ -47,7 +47,7 @@ public class SingleTile : MonoBehaviour
 
         trans.localScale = initialScale * 0.95f;
 
-        rb.AddForceAtPosition(force, new Vector3(0f, 10f, 0f));
+        rb.AddForceAtPosition(force, trans.position + new Vector3(0f, 10f, 0f));
     }
 
     public void CrackTile() {

@@ -53,11 +53,11 @@ public class TopThirdTimer : MonoBehaviour {
                 if (timeInTopThird > bestTime) {
                     bestTime = timeInTopThird;
                 }
-                // Dropping back resets the progress, and with it timeForNextUnlock to -1, until
-                // StartTimer runs again.
+                // Dropping back resets the progress, and StartTimer sets timeForNextUnlock again.
                 if (distanceFromCamera < distanceFromCameraThreshold) {
                     inTopThird = false;
                     ResetTopThirdTimer ();
+                    StartTimer ();
                 }
                 if (timeInTopThird > 0f) {
                     // For example, 5 seconds toward a 20-second unlock gives a fill of 0.25.

@@ -485,7 +485,7 @@ public class UIManager : MonoBehaviour
 
     private void SetFPS()
     {
-        Application.targetFrameRate = 60;
+        Application.targetFrameRate = fps30 ? 30 : 60;
     }
 
 
@@ -818,7 +818,7 @@ public class UIManager : MonoBehaviour
     /// </summary>
     public void RestartGameFromPause()
     {
-        TogglePause();
+        if (paused) TogglePause();
 
         // A round that is already over is not ended again, and in that case no new round is
         // started here.

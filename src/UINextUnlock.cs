@@ -58,6 +58,7 @@ public class UINextUnlock : MonoBehaviour
         
         // Stops any slide still running, so its callbacks can't move or hide the banner shown now.
         rect.DOKill();
+        isAnimating = false;
         
         // Without animation the banner stays visible where it is until Hide is called.
         if (_animate)

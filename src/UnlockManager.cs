@@ -167,11 +167,9 @@ public class UnlockManager : MonoBehaviour {
 		int numberToCheck;
 		int numberNeeded;
 
-		// Everything unlocked: returns before the totals are saved and the run counters cleared,
-		// so this game's kills are not added to the saved totals.
-		if (currentGamesPlayed >= unlocks.Length) return false;
-
-		if (unlocks[currentGamesPlayed].CheckUnlockStatus() == UnlockStatus.Locked) {
+		// Everything unlocked: no costume is checked, but the totals are still saved and the run
+		// counters cleared.
+		if (currentGamesPlayed < unlocks.Length && unlocks[currentGamesPlayed].CheckUnlockStatus() == UnlockStatus.Locked) {
 			numberNeeded = unlocks[currentGamesPlayed].unlockCriteriaCount;
 			numberToCheck = 0;
 

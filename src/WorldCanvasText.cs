@@ -28,6 +28,7 @@ public class WorldCanvasText : MonoBehaviour
     public void SetPositionAndShow(Vector3 position, string message)
     {
         ActivateAndReset();
+        transformToFollow = null;
         trans.position = position;
         gameObject.SetActive(true);
         text.text = message;

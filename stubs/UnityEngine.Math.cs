@@ -163,13 +163,16 @@ namespace UnityEngine
         public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
     }
 
-    /// <summary>Affine transform kept as a translation, rotation and scale.</summary>
+    /// <summary>Affine transform kept as where it sends the three axes, and its translation.</summary>
     public struct Matrix4x4
     {
-        internal Vector3 t, s;
-        internal Quaternion q;
-        public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s) => new Matrix4x4 { t = pos, q = q, s = s };
-        public Vector3 MultiplyPoint3x4(Vector3 p) => t + q * Vector3.Scale(s, p);
+        Vector3 x, y, z, t;
+        public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s) =>
+            new Matrix4x4 { x = q * new Vector3(s.x, 0, 0), y = q * new Vector3(0, s.y, 0), z = q * new Vector3(0, 0, s.z), t = pos };
+        Vector3 MultiplyVector(Vector3 v) => x * v.x + y * v.y + z * v.z;
+        public Vector3 MultiplyPoint3x4(Vector3 p) => MultiplyVector(p) + t;
+        public static Matrix4x4 operator *(Matrix4x4 a, Matrix4x4 b) => new Matrix4x4
+            { x = a.MultiplyVector(b.x), y = a.MultiplyVector(b.y), z = a.MultiplyVector(b.z), t = a.MultiplyPoint3x4(b.t) };
     }
 
     public struct LayerMask

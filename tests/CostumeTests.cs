@@ -142,7 +142,7 @@ public class CostumeTests : GameTest
     }
 
     [Fact]
-    public void WithEverythingUnlockedTheRunIsNotAddedToTotals()
+    public void WithEverythingUnlockedTheRunIsStillAddedToTotals()
     {
         PlayerPrefs.SetInt("highScore", 20);
         StartGame();
@@ -151,8 +151,10 @@ public class CostumeTests : GameTest
         KillUntilScore(2);
         WaitForGameOver();
 
-        Assert.Equal(0, PlayerPrefs.GetInt("totalKills"));
-        Assert.Equal(0, PlayerPrefs.GetInt("totalGamesPlayed"));
+        Assert.Equal(2, PlayerPrefs.GetInt("totalKills"));
+        Assert.Equal(1, PlayerPrefs.GetInt("totalGamesPlayed"));
+        Assert.Equal(0, Unlocks.nKills);
+        Assert.True(Printed("[sound] gameplay end"));
     }
 
     [Fact]

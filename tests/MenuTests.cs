@@ -35,6 +35,8 @@ public class MenuTests : GameTest
         Assert.Equal(2, PlayerPrefs.GetInt("colorblindEnabled"));
 
         Press("fps");
+        Assert.Equal(30, Application.targetFrameRate);
+        Press("fps");
         Assert.Equal(60, Application.targetFrameRate);
         Press("credits");
         Assert.True(OnScreen("game design"));
@@ -211,7 +213,7 @@ public class MenuTests : GameTest
         GameObject pile = GameObject.Find("rock pile");
         Vector3[] vertices = pile.GetComponent<MeshFilter>().mesh.vertices;
         Assert.Equal(12, vertices.Length);
-        Assert.Contains(new Vector3(-12, 1, 32), vertices);
+        Assert.Contains(new Vector3(-12, 1, 32), vertices.Select(pile.transform.TransformPoint));
         Assert.True(pile.activeSelf);
         Assert.All(pile.GetComponentsInChildren<MeshFilter>(true).Where(f => f.gameObject != pile), f => Assert.False(f.gameObject.activeSelf));
 

@@ -169,6 +169,11 @@ public class RunTests : GameTest
         Assert.True(Printed("[sound] new high score"));
         Assert.True(Printed("[sound] firework"));
         Assert.False(OnScreen("new highscore"));
+
+        WorldCanvasText marker = UIManager.Instance.highscoreIndicator;
+        marker.SetPositionAndShow(new Vector3(0, 5, 0), "new highscore");
+        Host.Frame();
+        Assert.Equal(new Vector3(0, 5, 0), marker.transform.position);
     }
 
     // ---- rules ----
@@ -253,7 +258,7 @@ public class RunTests : GameTest
     }
 
     [Fact]
-    public void TopThirdProgressResetsOnDroppingBackBehindTheThreshold()
+    public void TopThirdProgressResetsOnDroppingBackBehindTheThresholdAndCountsAgainBeyondIt()
     {
         StartGame();
         TopThirdTimer timer = GameManager.Instance.player.topThirdTimer;
@@ -266,5 +271,24 @@ public class RunTests : GameTest
         ninja.position = marker.position + new Vector3(0, 0, 20);
         timer.CheckIfInTopThird();
         Assert.Equal(0f, timer.fill.fillAmount);
+
+        ninja.position = marker.position + new Vector3(0, 0, 40);
+        for (int i = 0; i < 60; i++) { Host.Frame(); timer.CheckIfInTopThird(); }
+        Assert.True(timer.fill.fillAmount > 0.05f);
+    }
+
+    [Fact]
+    public void AControlGreyedOutBeforeItWakesStillResetsToItsFullColour()
+    {
+        StartGame();
+        GameObject go = new GameObject("control", typeof(RectTransform));
+        go.SetActive(false);
+        ControlsButton control = go.AddComponent<ControlsButton>();
+        control.image = go.AddComponent<Image>();
+        control.text = new GameObject("hint").AddComponent<Text>();
+        control.GreyOut();
+        go.SetActive(true);
+        control.ResetButton();
+        Assert.Equal(1f, control.image.color.a);
     }
 }

@@ -14,6 +14,7 @@ public class ShareTests : GameTest
         string file = Path.Combine(dataPath, NativeShare.Instance.screenshotName);
         Assert.True(panel.activeInHierarchy);
         Assert.True(NativeShare.Instance.screenshotUIImage.gameObject.activeInHierarchy);
+        Assert.Equal(Screen.height, NativeShare.Instance.screenshotUIImage.sprite.rect.height);
         Assert.True(File.Exists(file));
 
         Click("share");

@@ -89,11 +89,11 @@ public class SpawnManager : MonoBehaviour {
 
         bool spawnHazard = false;
 
-        // Minimum number of spawns between hazards; hazard-heavy types halve it to 5.
-        int q = 10;
+        // Hazard-heavy types halve the gap to 5.
+        int minSpawnsBetweenHazards = 10;
 
         if (currentSpawnType.hazardHeavy) {
-            q = 5;
+            minSpawnsBetweenHazards = 5;
         }
 
         // Leaves an extra 20 units of room after a hazard, so the next enemy lands at least 40
@@ -109,7 +109,7 @@ public class SpawnManager : MonoBehaviour {
         } else {
             // A hazard is skipped while a colour is forced, so the forced colour always goes to a
             // human enemy. Random.Range(0, 5) on ints gives 0..4, so r == 1 is a 1 in 5 chance.
-            if (spawnCount - lastHazardSpawn > q && forcedNextColor == AttackColor.None) {
+            if (spawnCount - lastHazardSpawn > minSpawnsBetweenHazards && forcedNextColor == AttackColor.None) {
                 int r = Random.Range (0, 5);
                 // There is only one hazard object, so a second can't spawn while it is still
                 // active.

@@ -159,21 +159,20 @@ public class UnlockManager : MonoBehaviour {
 		// launch.
 		nGamesPlayed++;
 
-		// Despite the name this is the unlocked count, which after the sort is the index of the
-		// next locked costume. Only that one costume can unlock per game, even if later goals are
-		// also met.
-		int currentGamesPlayed = GetUnlockedCount();
+		// The unlocked count, which after the sort is the index of the next locked costume. Only
+		// that one costume can unlock per game, even if later goals are also met.
+		int nextUnlockIndex = GetUnlockedCount();
 
 		int numberToCheck;
 		int numberNeeded;
 
 		// Everything unlocked: no costume is checked, but the totals are still saved and the run
 		// counters cleared.
-		if (currentGamesPlayed < unlocks.Length && unlocks[currentGamesPlayed].CheckUnlockStatus() == UnlockStatus.Locked) {
-			numberNeeded = unlocks[currentGamesPlayed].unlockCriteriaCount;
+		if (nextUnlockIndex < unlocks.Length && unlocks[nextUnlockIndex].CheckUnlockStatus() == UnlockStatus.Locked) {
+			numberNeeded = unlocks[nextUnlockIndex].unlockCriteriaCount;
 			numberToCheck = 0;
 
-			switch (unlocks[currentGamesPlayed].unlockCriteriaType) {
+			switch (unlocks[nextUnlockIndex].unlockCriteriaType) {
 				case UnlockCriteriaType.KillsTotal:
 					numberToCheck = totalKills;
 					break;
@@ -208,7 +207,7 @@ public class UnlockManager : MonoBehaviour {
 					numberToCheck = totalTimeTopThird;
 					break;
 				case UnlockCriteriaType.Pickups:
-					numberToCheck = PickupsManager.Instance.pickupsCollected[(int)unlocks[currentGamesPlayed].pickupType];
+					numberToCheck = PickupsManager.Instance.pickupsCollected[(int)unlocks[nextUnlockIndex].pickupType];
 					break;
 				case UnlockCriteriaType.NotUnlockable:
 					// NotUnlockable compares 0 against the count, so it can only unlock when
@@ -220,9 +219,9 @@ public class UnlockManager : MonoBehaviour {
 			//achievement check
 			if (numberToCheck >= numberNeeded) {
 				newUnlock = true;
-				unlocks[currentGamesPlayed].SetUnlockStatus(UnlockStatus.Unlocked_Unseen);
+				unlocks[nextUnlockIndex].SetUnlockStatus(UnlockStatus.Unlocked_Unseen);
 				Analytics.CustomEvent("costumeUnlocked", new Dictionary<string, object>{
-					{"costume", unlocks[currentGamesPlayed].unlockID},
+					{"costume", unlocks[nextUnlockIndex].unlockID},
 					{"totalKills", totalKills},
 					{"totalKillsBlue", totalKillsBlue},
 					{"totalKillsRed", totalKillsRed},
@@ -248,7 +247,7 @@ public class UnlockManager : MonoBehaviour {
 		CheckUnlocks();
 
 		if (!newUnlock) AudioManager.Instance.PlayClipAfterDelay(AudioManager.Instance.gameplayEnd, .5f);
-		else StartCoroutine(ShowUnlocksUIAfterDelay(1, currentGamesPlayed));
+		else StartCoroutine(ShowUnlocksUIAfterDelay(1, nextUnlockIndex));
 
 		Analytics.CustomEvent("gameOver", new Dictionary<string, object>{
 			{"score", GameManager.Instance.score},

@@ -263,14 +263,12 @@ public class GameManager : MonoBehaviour
     /// </summary>
     public float GetDistanceFromCamera(float z)
     {
-        float d = Mathf.Abs(z - cameraFollow.cameraTransform.position.z);
-        return d;
+        return Mathf.Abs(z - cameraFollow.cameraTransform.position.z);
     }
 
     public float GetDistanceFromCamera(Vector3 position)
     {
-        float d = Vector3.Distance(position, cameraFollow.cameraTransform.position);
-        return d;
+        return Vector3.Distance(position, cameraFollow.cameraTransform.position);
     }
 
     public void SkipCinematic()

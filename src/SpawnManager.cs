@@ -418,14 +418,12 @@ public class SpawnManager : MonoBehaviour {
     }
 
     private SpawnType GetSpawnType() {
-        bool found = false;
         SpawnSection spawnSection = spawnSections [0];
         for (int i = 0; i < spawnSections.Length; i++) {
             // If ranges overlap, the last matching section wins; if none matches, the first
             // section is used.
             if (spawnCount >= spawnSections [i].scoreRange.x && spawnCount <= spawnSections [i].scoreRange.y) {
                 spawnSection = spawnSections [i];
-                found = true;
             }
         }
 

@@ -32,7 +32,6 @@ public class TileRow : MonoBehaviour {
     public void DropTiles (float _dropTime) {
         dropTime = _dropTime;
         state = RowState.Dropping;
-        float timer = 1f;
         for (int i = 0; i < tiles.Length; i++) {
             tiles [i].trans.DOKill ();
             float delay = Random.Range (0f, dropTime);

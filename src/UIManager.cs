@@ -210,9 +210,7 @@ public class UIManager : MonoBehaviour
     private void InitAds()
     {
         // Only the Android ID is passed to Initialize.
-        string gameId = null;
-
-        gameId = androidGameId;
+        string gameId = androidGameId;
 
 
         if (Advertisement.isSupported && !Advertisement.isInitialized)
